@@ -82,13 +82,12 @@ namespace VideoOS.Platform.Log
         public void AuditEntry(string sourceId, string component, string messageId, Item relatedItem,
             Dictionary<string, string> parameters, string permissionState)
         {
-            LogMessage message;
+            LogMessage message = null;
             lock (Dictionaries)
             {
                 var dictionaries = Dictionaries.Where(x => x.SourceId == sourceId && x.Component == component).ToList();
                 var dictionary = dictionaries.FirstOrDefault(x => x.Culture == CultureInfo.CurrentUICulture.Name)
                                  ?? dictionaries.FirstOrDefault(x => x.Culture == "en-US");
-                message = null;
                 dictionary?.Messages.TryGetValue(messageId, out message);
             }
 
