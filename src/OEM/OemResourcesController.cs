@@ -57,21 +57,27 @@ namespace VideoOS.Plugins.Common.OEM
                 var applicationPath = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
                 if (!File.Exists(Path.Combine(applicationPath, ResourceFileName)))
                 {
-                    // The fallback path is not checked for the file; a missing file shows up as an
-                    // error from XmlDocument.Load.
+                    // RelativeSearchPath can hold several paths separated by semicolons: the first that
+                    // holds the file is taken. When none does, the last one is, and the missing file
+                    // shows up as an error from XmlDocument.Load.
                     applicationPath = AppDomain.CurrentDomain.BaseDirectory;
                     if (!string.IsNullOrEmpty(AppDomain.CurrentDomain.RelativeSearchPath))
                     {
-                        if (Path.IsPathRooted(AppDomain.CurrentDomain.RelativeSearchPath))
+                        foreach (var searchPath in AppDomain.CurrentDomain.RelativeSearchPath.Split(';'))
                         {
-                            applicationPath = AppDomain.CurrentDomain.RelativeSearchPath;
-                        }
-                        else
-                        {
-                            // A relative search path is resolved against the base directory.
-                            // RelativeSearchPath can hold several paths separated by semicolons,
-                            // and this code takes it as one path.
-                            applicationPath = new DirectoryInfo(Path.Combine(applicationPath, AppDomain.CurrentDomain.RelativeSearchPath)).FullName;
+                            if (Path.IsPathRooted(searchPath))
+                            {
+                                applicationPath = searchPath;
+                            }
+                            else
+                            {
+                                // A relative search path is resolved against the base directory.
+                                applicationPath = new DirectoryInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, searchPath)).FullName;
+                            }
+                            if (File.Exists(Path.Combine(applicationPath, ResourceFileName)))
+                            {
+                                break;
+                            }
                         }
                     }
                 }
