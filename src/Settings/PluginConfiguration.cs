@@ -149,19 +149,19 @@ namespace VideoOS.Plugins.Common.Settings
 
         private static Guid GetObjectId(Guid bundleId, Guid configurationKind)
         {
-            var xFirstGuildBytes = bundleId.ToByteArray();
-            var xSecondGuidBytes = configurationKind.ToByteArray();
+            var bundleIdBytes = bundleId.ToByteArray();
+            var configurationKindBytes = configurationKind.ToByteArray();
 
-            var xResultGuidBytes = new byte[xFirstGuildBytes.Length];
+            var objectIdBytes = new byte[bundleIdBytes.Length];
 
-            for (var i = 0; i < xFirstGuildBytes.Length; i++)
+            for (var i = 0; i < bundleIdBytes.Length; i++)
             {
                 // A byte-wise XOR of the two Guids is symmetric, so swapping bundle and kind gives
                 // the same id, and equal inputs give Guid.Empty.
-                xResultGuidBytes[i] = (byte)(xFirstGuildBytes[i] ^ xSecondGuidBytes[i]);
+                objectIdBytes[i] = (byte)(bundleIdBytes[i] ^ configurationKindBytes[i]);
             }
 
-            return new Guid(xResultGuidBytes);
+            return new Guid(objectIdBytes);
         }
 
         private void SetInternalProperty(string key, string value)
