@@ -27,7 +27,7 @@ namespace VideoOS.Plugins.Common.AuditLog
         private readonly ILoggerProvider _loggerProvider;
         private readonly LogMessagesInfo _auditMessagesInfo;
 
-        #region "Protected
+        #region "Protected"
 
         protected class LogMessagesInfo
         {
@@ -88,7 +88,7 @@ namespace VideoOS.Plugins.Common.AuditLog
 
         #endregion
 
-        #region "Private
+        #region "Private"
 
         // Register message and message resources in the MediaServer log database for visibility in the AuditLog tool
         private void RegisterMessages()
@@ -102,9 +102,7 @@ namespace VideoOS.Plugins.Common.AuditLog
 
             // One dictionary is registered per culture, so fourteen cultures give fourteen
             // RegisterDictionary calls, each holding all message names.
-            var cultures = _supportedServerCultures;
-
-            foreach (var culture in cultures)
+            foreach (var culture in _supportedServerCultures)
             {
                 Dictionary<string, LogMessage> logMessages = GetLogMessages(culture);
 
